@@ -1,0 +1,32 @@
+using R2API;
+using RoR2;
+using UnityEngine;
+
+namespace evraRo.Utils
+{
+    class ItemHelper
+    {
+        /// <summary>
+        /// Builds one RendererInfo per MeshRenderer under the object, children included, in the
+        /// same order as GetComponentsInChildren.
+        /// </summary>
+        public static CharacterModel.RendererInfo[] ItemDisplaySetup(GameObject obj)
+        {
+            MeshRenderer[] renders = obj.GetComponentsInChildren<MeshRenderer>();
+            CharacterModel.RendererInfo[] renderInfos = new CharacterModel.RendererInfo[renders.Length];
+            for (int i = 0; i < renders.Length; i++)
+            {
+                // Reading Renderer.material gives that renderer its own material instance, not the
+                // shared one. Shadows are on and overlays are allowed.
+                renderInfos[i] = new CharacterModel.RendererInfo
+                {
+                    defaultMaterial = renders[i].material,
+                    renderer = renders[i],
+                    defaultShadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.On,
+                    ignoreOverlays = false
+                };
+            }
+            return renderInfos;
+        }
+    }
+}
