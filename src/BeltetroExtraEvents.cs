@@ -2,14 +2,8 @@ using BepInEx;
 using BepInEx.Configuration;
 using UnityEngine;
 using RoR2;
-using R2API;
-using MonoMod.Cil;
 using Mono.Cecil.Cil;
-using EntityStates.Missions.Arena.NullWard;
 using BepInEx.Bootstrap;
-using R2API.Utils;
-using static R2API.DamageAPI;
-using static R2API.RecalculateStatsAPI;
 
 namespace evraRo
 {

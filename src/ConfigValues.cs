@@ -1,5 +1,4 @@
 using BepInEx.Configuration;
-using RoR2;
 using System;
 using System.Collections.Generic;
 namespace evraRo

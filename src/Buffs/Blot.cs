@@ -2,7 +2,6 @@ using evraRo.Base_Classes;
 using evraRo.Items;
 using RoR2;
 using UnityEngine;
-using UnityEngine.Networking;
 
 namespace evraRo.Buffs {
     class Blot : BaseBuff

@@ -1,5 +1,4 @@
 using evraRo.Base_Classes;
-using RoR2;
 using UnityEngine;
 
 namespace evraRo.Buffs {

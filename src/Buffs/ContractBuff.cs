@@ -2,8 +2,6 @@ using R2API;
 using RoR2;
 using evraRo.Items;
 using evraRo.Base_Classes;
-using RoR2.Projectile;
-using UnityEngine.Networking;
 using UnityEngine;
 
 namespace evraRo.Buffs {

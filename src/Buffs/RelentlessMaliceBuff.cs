@@ -1,8 +1,6 @@
 using R2API;
-using R2API.Utils;
 using RoR2;
 using UnityEngine;
-using UnityEngine.Networking;
 using evraRo.Base_Classes;
 
 namespace evraRo.Buffs

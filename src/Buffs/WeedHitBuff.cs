@@ -1,5 +1,3 @@
-using R2API;
-using R2API.Utils;
 using RoR2;
 using UnityEngine;
 using UnityEngine.Networking;

@@ -2,8 +2,6 @@ using BepInEx;
 using BepInEx.Configuration;
 using UnityEngine;
 using RoR2;
-using R2API;
-using Language = R2API.Language;
 using evraRo.Base_Classes;
 using evraRo.Utils;
 using Newtonsoft.Json.Linq;

@@ -4,7 +4,6 @@ using evraRo.Base_Classes;
 using evraRo.Utils;
 using UnityEngine;
 using UnityEngine.Networking;
-using static R2API.RecalculateStatsAPI;
 
 namespace evraRo.Items
 {

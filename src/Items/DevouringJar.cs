@@ -2,13 +2,9 @@ using BepInEx;
 using BepInEx.Configuration;
 using UnityEngine;
 using RoR2;
-using R2API;
-using Language = R2API.Language;
 using evraRo.Base_Classes;
 using evraRo.Utils;
-using static R2API.RecalculateStatsAPI;
 using UnityEngine.Networking;
-using static UnityEngine.UI.GridLayoutGroup;
 
 namespace evraRo.Items
 {

@@ -3,12 +3,9 @@ using BepInEx.Configuration;
 using UnityEngine;
 using UnityEngine.Networking;
 using RoR2;
-using R2API;
-using Language = R2API.Language;
 using evraRo.Base_Classes;
 using evraRo.Utils;
 using Newtonsoft.Json.Linq;
-using static R2API.RecalculateStatsAPI;
 
 namespace evraRo.Items
 {

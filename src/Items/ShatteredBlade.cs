@@ -1,7 +1,6 @@
 using evraRo.Base_Classes;
-using Main = evraRo.Base_Classes.BaseMain;
+using Main = evraRo.Main;
 using UnityEngine;
-using R2API;
 using RoR2;
 using UnityEngine.Networking;
 using evraRo.Utils;

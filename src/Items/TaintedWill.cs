@@ -1,8 +1,7 @@
 using evraRo.Base_Classes;
-using Main = evraRo.Base_Classes.BaseMain;
+using Main = evraRo.Main;
 using UnityEngine;
 using RoR2;
-using R2API;
 using evraRo.Utils;
 
 namespace evraRo.Items {

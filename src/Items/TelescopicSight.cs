@@ -1,10 +1,8 @@
 using System.Linq;
 using evraRo.Base_Classes;
-using Main = evraRo.Base_Classes.BaseMain;
+using Main = evraRo.Main;
 using UnityEngine;
 using RoR2;
-using R2API;
-using UnityEngine.Networking;
 using evraRo.Utils;
 
 namespace evraRo.Items {

@@ -3,7 +3,6 @@ using Newtonsoft.Json.Utilities;
 using RiskOfOptions;
 using RiskOfOptions.OptionConfigs;
 using RiskOfOptions.Options;
-using RoR2;
 using RoR2.UI.LogBook;
 using System;
 using UnityEngine;
