@@ -47,9 +47,9 @@ namespace R2API
 
 namespace R2API.Utils
 {
-    public enum CompatibilityLevel { NoNeedForSync, EveryoneMustHaveMod }
+    public enum CompatibilityLevel { EveryoneMustHaveMod }
 
-    public enum VersionStrictness { DifferentModVersionsAreOk, EveryoneNeedSameModVersion }
+    public enum VersionStrictness { EveryoneNeedSameModVersion }
 
     [System.AttributeUsage(System.AttributeTargets.Class)]
     public class NetworkCompatibility : System.Attribute

@@ -15,11 +15,11 @@ namespace RoR2
 
     public enum ItemIndex { None = -1 }
 
-    public enum TeamIndex { Neutral, Player, Monster }
+    public enum TeamIndex { Player, Monster }
 
     public enum DamageType { Generic }
 
-    public enum DamageColorIndex { Default, Bleed, WeakPoint, Item }
+    public enum DamageColorIndex { Bleed, WeakPoint, Item }
 
     public struct ProcChainMask { }
 

@@ -101,7 +101,6 @@ namespace UnityEngine
             {
                 if (component) Call(component, "FixedUpdate");
             }
-            Time.fixedTime += Time.fixedDeltaTime;
         }
 
         internal static void Call(Component component, string method)
@@ -171,7 +170,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float fixedDeltaTime = 0.02f;
-        public static float fixedTime;
     }
 
     public static class Application
@@ -216,10 +214,7 @@ namespace UnityEngine
         public static Color white => new Color(1f, 1f, 1f, 1f);
     }
 
-    public struct LayerMask
-    {
-        public int value;
-    }
+    public struct LayerMask { }
 
     public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 }
