@@ -97,6 +97,8 @@ namespace RoR2
         private bool dead;
 
         public float fullHealth => body.maxHealth;
+        /// <summary>The stand-in's bodies have no shield, so this is full health.</summary>
+        public float fullCombinedHealth => fullHealth;
         public float combinedHealth => health + barrier;
 
         private void Awake() => On.RoR2.HealthComponent.Run(this, self => self.body = self.GetComponent<CharacterBody>());
@@ -257,6 +259,8 @@ namespace RoR2
             }
             RecalculateStats();
         }
+
+        public void MarkAllStatsDirty() => RecalculateStats();
 
         public void RecalculateStats()
         {

@@ -111,6 +111,7 @@ namespace evraRo.Items
                         // The stack count has no effect here. One item and ten items change the
                         // stat by the same amount.
                         pillowTracker.pillowStats[stat] += good ? ConfigManager.bloodyPillowValues.GetFloat("percentStat") : ConfigManager.bloodyPillowValues.GetFloat("percentStat") * -1;
+                        attackerBody.MarkAllStatsDirty();
                     }
                 }
             }

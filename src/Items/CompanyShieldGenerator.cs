@@ -72,9 +72,9 @@ namespace evraRo.Items
                 CharacterBody victimBody = report.victimBody;
                 if (attackerBody && victimBody && attackerBody.inventory)
                 {
-                    // combinedHealthBeforeDamage includes shield, so a target with shield can pass
-                    // this check even below full health.
-                    if (GetCount(attackerBody) > 0 && report.combinedHealthBeforeDamage >= victimBody.maxHealth)
+                    // combinedHealthBeforeDamage includes shield, so it is held against full health
+                    // and full shield together.
+                    if (GetCount(attackerBody) > 0 && report.combinedHealthBeforeDamage >= victimBody.healthComponent.fullCombinedHealth)
                     {
                         // Stacks scale linearly. For example, 100 damage with percentStack 0.2 and
                         // 2 stacks gives 40 barrier.

@@ -56,9 +56,9 @@ namespace evraRo.Items {
 
             if (attackerBody && victimBody && victimBody.healthComponent && attackerBody.inventory && (GetCount(attackerBody) > 0)) {
                 // Uses combined health before this hit, so the hit cannot push the target under
-                // the threshold first. With percentHealth 0.9 and fullHealth 1000, the target
-                // needs more than 900.
-                if(report.combinedHealthBeforeDamage > victimBody.healthComponent.fullHealth * ConfigManager.twilightSpearValues.GetFloat("percentHealth") && NetworkServer.active) {
+                // the threshold first. With percentHealth 0.9 and full health and shield of 1000,
+                // the target needs more than 900.
+                if(report.combinedHealthBeforeDamage > victimBody.healthComponent.fullCombinedHealth * ConfigManager.twilightSpearValues.GetFloat("percentHealth") && NetworkServer.active) {
                     // Applies blotAmount × stacks untimed Blot stacks per qualifying hit. For
                     // example, 2 × 3 = 6. Only the server applies them.
                     for(int i = 0; i < ConfigManager.twilightSpearValues.GetInt("blotAmount") * GetCount(attackerBody); i ++) {
