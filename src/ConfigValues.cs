@@ -100,23 +100,23 @@ namespace evraRo
                     // Takes the text from '.' up to '*', keeping the dot. For
                     // "percentStat.float*100" the result is ".float", which is why the cases below
                     // include the dot.
-                    string value = descPlaceHolders[i].Substring(descPlaceHolders[i].IndexOf('.'), descPlaceHolders[i].IndexOf('*') - descPlaceHolders[i].IndexOf('.'));
-                    string element = descPlaceHolders[i].Substring(0, descPlaceHolders[i].IndexOf('.'));
+                    string type = descPlaceHolders[i].Substring(descPlaceHolders[i].IndexOf('.'), descPlaceHolders[i].IndexOf('*') - descPlaceHolders[i].IndexOf('.'));
+                    string name = descPlaceHolders[i].Substring(0, descPlaceHolders[i].IndexOf('.'));
                     string multiplier = descPlaceHolders[i].Substring(descPlaceHolders[i].IndexOf('*') + 1);
-                    switch (value)  //example.float*100
+                    switch (type)  //example.float*100
                     {
                         case ".float":
                             // float.Parse uses the current culture, and an entry with no digits
                             // after '*' throws here. Example: 0.05 times 100 gives "5".
-                            temDesc = temDesc.Replace(element, (GetFloat(element) * float.Parse(multiplier)).ToString());
+                            temDesc = temDesc.Replace(name, (GetFloat(name) * float.Parse(multiplier)).ToString());
                             break;
                         // Unknown types fall through the switch, leaving the name unreplaced in
                         // the text.
                         case ".int":
-                            temDesc = temDesc.Replace(element, GetInt(element).ToString());
+                            temDesc = temDesc.Replace(name, GetInt(name).ToString());
                             break;
                         case ".bool":
-                            temDesc = temDesc.Replace(element, GetBool(element).ToString());
+                            temDesc = temDesc.Replace(name, GetBool(name).ToString());
                             break;
                     }
                 }

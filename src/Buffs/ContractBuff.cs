@@ -33,13 +33,13 @@ namespace evraRo.Buffs {
         /// </summary>
         private void RecalculateStatsAPI_GetStatCoefficients(CharacterBody sender, RecalculateStatsAPI.StatHookEventArgs args) {
             if (sender.HasBuff(buffDef) && sender.inventory) {
-                ContractOfCommandTracker t = sender.inventory.GetComponent<ContractOfCommandTracker>();
+                ContractOfCommandTracker tracker = sender.inventory.GetComponent<ContractOfCommandTracker>();
 
-                if(t) {
+                if(tracker) {
                     // Additive multipliers scale with buff count. attack 0.1 × 3 stacks adds 30%
                     // damage.
-                    args.damageMultAdd += t.attack * sender.GetBuffCount(buffDef);
-                    args.moveSpeedMultAdd += t.speed * sender.GetBuffCount(buffDef);
+                    args.damageMultAdd += tracker.attack * sender.GetBuffCount(buffDef);
+                    args.moveSpeedMultAdd += tracker.speed * sender.GetBuffCount(buffDef);
                 }
             }
         }

@@ -29,8 +29,8 @@ namespace evraRo.Items
 
         public override ItemDisplayRuleDict CreateItemDisplayRules() {
             ItemBodyModelPrefab = Main.Assets.LoadAsset<GameObject>(ItemModelPath);
-            ItemDisplay id = ItemBodyModelPrefab.AddComponent<ItemDisplay>();
-            id.rendererInfos = ItemHelper.ItemDisplaySetup(ItemBodyModelPrefab);
+            ItemDisplay display = ItemBodyModelPrefab.AddComponent<ItemDisplay>();
+            display.rendererInfos = ItemHelper.ItemDisplaySetup(ItemBodyModelPrefab);
 
             ItemDisplayRuleDict rules = new ItemDisplayRuleDict(null);
 

@@ -29,8 +29,8 @@ namespace evraRo.Items {
 
         public override ItemDisplayRuleDict CreateItemDisplayRules() {
             ItemBodyModelPrefab = Main.Assets.LoadAsset<GameObject>(ItemModelPath);
-            ItemDisplay id = ItemBodyModelPrefab.AddComponent<ItemDisplay>();
-            id.rendererInfos = ItemHelper.ItemDisplaySetup(ItemBodyModelPrefab);
+            ItemDisplay display = ItemBodyModelPrefab.AddComponent<ItemDisplay>();
+            display.rendererInfos = ItemHelper.ItemDisplaySetup(ItemBodyModelPrefab);
 
             ItemDisplayRuleDict rules = new ItemDisplayRuleDict(null);
 
@@ -53,11 +53,11 @@ namespace evraRo.Items {
             if (report.damageInfo.procCoefficient == 0 || report.damageInfo.rejected) return;
 
             CharacterBody attackerBody = report.attackerBody;
-            CharacterBody victimbody = report.victimBody;
+            CharacterBody victimBody = report.victimBody;
 
             // The item only triggers on victims that already carry Blot. The attacker's
             // healthComponent is needed for the missing-health formula.
-            if (attackerBody && victimbody && victimbody.HasBuff(Main.BuffDict["Blot"]) && attackerBody.healthComponent && attackerBody.inventory && (GetCount(attackerBody) > 0)) {
+            if (attackerBody && victimBody && victimBody.HasBuff(Main.BuffDict["Blot"]) && attackerBody.healthComponent && attackerBody.inventory && (GetCount(attackerBody) > 0)) {
                 //1 + 9 / (fullHealth * -0.9) * (health - fullHealth)
                 int count = Mathf.FloorToInt(1 + 9 / (attackerBody.healthComponent.fullHealth * -0.9f) * (attackerBody.healthComponent.health - attackerBody.healthComponent.fullHealth));
                 // At full health this gives 1, at 50% health 6, and at 10% health 10. Below 10%

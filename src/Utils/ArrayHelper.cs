@@ -22,6 +22,6 @@ namespace evraRo.Utils
         /// Wraps Append so an array can be extended with this list wherever a transforming delegate
         /// is expected.
         /// </summary>
-        public static Func<T[], T[]> AppendDel<T>(List<T> list) => (T[] r) => Append(ref r, list);
+        public static Func<T[], T[]> AppendDel<T>(List<T> list) => (T[] array) => Append(ref array, list);
     }
 }

@@ -11,16 +11,16 @@ namespace evraRo.Utils
         /// </summary>
         public static CharacterModel.RendererInfo[] ItemDisplaySetup(GameObject obj)
         {
-            MeshRenderer[] renders = obj.GetComponentsInChildren<MeshRenderer>();
-            CharacterModel.RendererInfo[] renderInfos = new CharacterModel.RendererInfo[renders.Length];
-            for (int i = 0; i < renders.Length; i++)
+            MeshRenderer[] renderers = obj.GetComponentsInChildren<MeshRenderer>();
+            CharacterModel.RendererInfo[] renderInfos = new CharacterModel.RendererInfo[renderers.Length];
+            for (int i = 0; i < renderers.Length; i++)
             {
                 // Reading Renderer.material gives that renderer its own material instance, not the
                 // shared one. Shadows are on and overlays are allowed.
                 renderInfos[i] = new CharacterModel.RendererInfo
                 {
-                    defaultMaterial = renders[i].material,
-                    renderer = renders[i],
+                    defaultMaterial = renderers[i].material,
+                    renderer = renderers[i],
                     defaultShadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.On,
                     ignoreOverlays = false
                 };
