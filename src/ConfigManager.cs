@@ -213,10 +213,7 @@ namespace evraRo
                 });
             }
             itemsEnabled.Add("RelentlessMalice", config.Bind<bool>("Items", "enable Relentless Malice", true, "enable this item in game"));
-            // The generic argument plays no part in storage. Overload resolution follows the
-            // entry's type, so this float entry lands in the float dictionary, and GetFloat is the
-            // matching getter.
-            relentlessMaliceValues.AddValue<ConfigEntry<int>>("attackSpeedMult", config.Bind<float>("Items", "Relentless Malice attack speed", 0.04f, "attack speed increase per buff stack"));
+            relentlessMaliceValues.AddValue<ConfigEntry<float>>("attackSpeedMult", config.Bind<float>("Items", "Relentless Malice attack speed", 0.04f, "attack speed increase per buff stack"));
             relentlessMaliceValues.AddValue<ConfigEntry<int>>("maxStacks", config.Bind<int>("Items", "Relentless Malice max stacks",  10, "max buff stacks per item stack"));
             // "timer" has no placeholder, so it never appears in the description.
             relentlessMaliceValues.AddValue<ConfigEntry<float>>("timer", config.Bind<float>("Items", "Relentless Malice timer", 3f, "time buff is applied for"));
@@ -229,7 +226,7 @@ namespace evraRo
             }
             itemsEnabled.Add("ShatteredBlade", config.Bind<bool>("Items", "enable Shattered Blade", true, "enable this item in game"));
             shatteredBladeValues.AddValue<ConfigEntry<float>>("blotChance", config.Bind<float>("Items", "Shattered Blade blot chance", 20f, "chance to apply blot"));
-            shatteredBladeValues.AddValue<ConfigEntry<int>>("blightAmount", config.Bind<int>("Items", "Shattered Blade blot amount", 1, "blot applied"));
+            shatteredBladeValues.AddValue<ConfigEntry<int>>("blotAmount", config.Bind<int>("Items", "Shattered Blade blot amount", 1, "blot applied"));
             if (SoftDependencies.RiskOfOptionsDep.enabled)
             {
                 SoftDependencies.RiskOfOptionsDep.AddCheckBoxOption(itemsEnabled["ShatteredBlade"], delegate (bool newValue)
