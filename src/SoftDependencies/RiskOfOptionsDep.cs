@@ -27,7 +27,7 @@ namespace evraRo.SoftDependencies
         {
             // The mod id and name passed here have to match the ones passed to each AddOption call
             // below.
-            ModSettingsManager.SetModDescription("ixdevan's items settings", "com.ixdevan.beltetroItems", "beltetro items");
+            ModSettingsManager.SetModDescription("ixdevan's items settings", Main.ModGUID, Main.ModName);
             ModSettingsManager.SetModIcon(Main.Assets.LoadAsset<Sprite>("Assets/profile/BeltetroItemsIcon.png"));
 
             On.RoR2.UI.LogBook.LogBookController.Awake += LogBookController_Awake;
@@ -62,7 +62,7 @@ namespace evraRo.SoftDependencies
                 reloadLogBook = true;
             }
 
-            ModSettingsManager.AddOption(new CheckBoxOption(configEntry), "com.ixdevan.beltetroItems", "beltetro items");
+            ModSettingsManager.AddOption(new CheckBoxOption(configEntry), Main.ModGUID, Main.ModName);
         }
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace evraRo.SoftDependencies
                 reloadLogBook = true;
             }
 
-            ModSettingsManager.AddOption(new IntSliderOption(configEntry, new IntSliderConfig { min = min, max = max }), "com.ixdevan.beltetroItems", "beltetro items");
+            ModSettingsManager.AddOption(new IntSliderOption(configEntry, new IntSliderConfig { min = min, max = max }), Main.ModGUID, Main.ModName);
         }
 
         public static void AddFloatOption(ConfigEntry<float> configEntry, float min, float max, Action<float> onChanged = null)
@@ -99,7 +99,7 @@ namespace evraRo.SoftDependencies
             }
 
             // Float options move in steps of 0.01.
-            ModSettingsManager.AddOption(new StepSliderOption(configEntry, new StepSliderConfig { min = min, max = max, increment = 0.01f }), "com.ixdevan.beltetroItems", "beltetro items");
+            ModSettingsManager.AddOption(new StepSliderOption(configEntry, new StepSliderConfig { min = min, max = max, increment = 0.01f }), Main.ModGUID, Main.ModName);
         }
     }
 }
