@@ -81,8 +81,6 @@ namespace evraRo
             devouringJarValues = new ConfigValues(customStatsOn, "build up buff stacks based on damage taken, at 100 stacks gain <style=cIsUtility>armorAmount</style> <style=cStack>(+armorAmount per stack)</style> armor and your next hit applies <style=cIsDamage>blotAmount</style> <style=cStack>(+blotAmount per stack)</style> blot and removes 100 buff stacks",
                 new string[] { "armorAmount.float*1", "blotAmount.int*" });
 
-            // "hitInterval" appears in the template without a placeholder entry, so it is shown
-            // literally.
             eternalDreadValues = new ConfigValues(customStatsOn, "every hitInterval hits apply <style=cIsDamage>blotAmount</style> <style=cStack>(+blotAmount per stack)</style> blot on hit and heal <style=cIsHealing>healAmount</style> <style=cStack>(+healAmount per stack)</style> per 10 blot on the target",
                 new string[] { "blotAmount.int*", "hitInterval.int*", "healAmount.float*1" });
 

@@ -80,8 +80,8 @@ namespace evraRo.Items
                     ContractOfCommandTracker tracker = victimBody.inventory.gameObject.GetComponent<ContractOfCommandTracker>();
                     if (tracker)
                     {
-                        // Stored on the tracker and scaled by stack count. Nothing shown here
-                        // reads these values.
+                        // Stored on the tracker and scaled by stack count. ContractBuff reads
+                        // them for each of its stacks.
                         tracker.attack = ConfigManager.contractOfCommandValues.GetFloat("attackGain") * GetCount(victimBody);
                         tracker.speed = ConfigManager.contractOfCommandValues.GetFloat("speedGain") * GetCount(victimBody);
 

@@ -5,7 +5,7 @@ using RiskOfOptions.Options;
 namespace evraRo.SoftDependencies
 {
     /// <summary>
-    /// Holds no code. Nothing shown calls it.
+    /// Holds no code. Nothing calls it.
     /// </summary>
     class BetterUIDep
     {
